@@ -635,7 +635,15 @@ namespace MEDS_Configuration_Manager
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			set
 			{
+				if (this._TextBox1 != null)
+				{
+					this._TextBox1.TextChanged -= new System.EventHandler(this.TextBox1_TextChanged);
+				}
 				this._TextBox1 = value;
+				if (this._TextBox1 != null)
+				{
+					this._TextBox1.TextChanged += new System.EventHandler(this.TextBox1_TextChanged);
+				}
 			}
 		}
 
@@ -748,7 +756,7 @@ namespace MEDS_Configuration_Manager
 
 		private void TextBox1_TextChanged(object sender, EventArgs e)
 		{
-			// Apply stays disabled until a field changes. The TextBox10, 13 and 14 setters hook
+			// Apply stays disabled until a field changes. The TextBox1, 10, 13 and 14 setters hook
 			// their handlers, which also fire when Form1_Load fills the fields, so Apply becomes
 			// enabled right after loading.
 			this.Button1.Enabled = true;
@@ -876,9 +884,8 @@ namespace MEDS_Configuration_Manager
 			// last line without a line break reads as empty. Otherwise curLoc keeps the CR itself,
 			// and the CR is removed below.
 			result = Strings.Left(result, curLoc);
-			// Every space is removed, not only the leading ones, so a value such as a database
-			// path containing spaces comes back with its spaces stripped.
-			result = Strings.Replace(result, " ", "", 1, -1, CompareMethod.Binary);
+			// Only the blanks around the value are removed, so a database path keeps its spaces.
+			result = result.Trim();
 			result = Strings.Replace(result, Microsoft.VisualBasic.Constants.vbNullChar, "", 1, -1, CompareMethod.Binary);
 			result = Strings.Replace(result, Microsoft.VisualBasic.Constants.vbCr, "", 1, -1, CompareMethod.Binary);
 			result = Strings.Replace(result, Microsoft.VisualBasic.Constants.vbLf, "", 1, -1, CompareMethod.Binary);
