@@ -62,7 +62,7 @@ public class Form1Jobs : IClassFixture<StandIns>
 		Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 	}
 
-	public static void WaitFor(Func<bool> condition)
+	internal static void WaitFor(Func<bool> condition)
 	{
 		for (int tries = 0; !condition(); tries++)
 		{
