@@ -111,6 +111,15 @@ public class Form1Jobs : IClassFixture<StandIns>
 		return messages;
 	}
 
+	private static void AssertShown(Form1 form, string smtp, string email, string dbPath, string interval, string key)
+	{
+		Assert.Equal(smtp, form.TextBox10.Text);
+		Assert.Equal(email, form.TextBox13.Text);
+		Assert.Equal(dbPath, form.TextBox1.Text);
+		Assert.Equal(interval, form.ComboBox1.Text);
+		Assert.Equal(key, form.TextBox14.Text);
+	}
+
 	[Fact]
 	public void StartOpensTheWindowWithItsTabsApplyAndOk()
 	{
@@ -126,14 +135,7 @@ public class Form1Jobs : IClassFixture<StandIns>
 	[Fact]
 	public void FirstRunWritesTheDefaultConfigAndShowsIt()
 	{
-		Run(form =>
-		{
-			Assert.Equal("localhost", form.TextBox10.Text);
-			Assert.Equal("mailman@contoso.example", form.TextBox13.Text);
-			Assert.Equal(@"C:\InetPub\wwwroot\qrna\pinger.mdb", form.TextBox1.Text);
-			Assert.Equal("Ping Every 5 Minutes", form.ComboBox1.Text);
-			Assert.Equal("", form.TextBox14.Text);
-		});
+		Run(form => AssertShown(form, "localhost", "mailman@contoso.example", @"C:\InetPub\wwwroot\qrna\pinger.mdb", "Ping Every 5 Minutes", ""));
 		Assert.StartsWith("SMTP: localhost\r\nEMAIL: mailman@contoso.example\r\nDBPATH: C:\\InetPub\\wwwroot\\qrna\\pinger.mdb\r\nINTERVAL: 300000\r\nKEY: ", File.ReadAllText(ConfigFile));
 	}
 
@@ -164,14 +166,7 @@ public class Form1Jobs : IClassFixture<StandIns>
 	public void LoadFillsTheFieldsFromTheConfigFileKeepingSpaces()
 	{
 		WriteConfig();
-		Run(form =>
-		{
-			Assert.Equal("mail.example.org", form.TextBox10.Text);
-			Assert.Equal("alerts@example.org", form.TextBox13.Text);
-			Assert.Equal(@"C:\Program Files\QRNA 2.0\pinger.mdb", form.TextBox1.Text);
-			Assert.Equal("ABCD-1234", form.TextBox14.Text);
-			Assert.Equal("Ping Every 10 Minutes", form.ComboBox1.Text);
-		});
+		Run(form => AssertShown(form, "mail.example.org", "alerts@example.org", @"C:\Program Files\QRNA 2.0\pinger.mdb", "Ping Every 10 Minutes", "ABCD-1234"));
 	}
 
 	[Fact]
@@ -187,14 +182,7 @@ public class Form1Jobs : IClassFixture<StandIns>
 			form.Button1.PerformClick();
 		});
 		Assert.Contains("INTERVAL: 3600000\r\n", File.ReadAllText(ConfigFile));
-		Run(form =>
-		{
-			Assert.Equal(@"D:\Ping Data\pinger.mdb", form.TextBox1.Text);
-			Assert.Equal("Ping Every Hour", form.ComboBox1.Text);
-			Assert.Equal("mail.example.org", form.TextBox10.Text);
-			Assert.Equal("alerts@example.org", form.TextBox13.Text);
-			Assert.Equal("ABCD-1234", form.TextBox14.Text);
-		});
+		Run(form => AssertShown(form, "mail.example.org", "alerts@example.org", @"D:\Ping Data\pinger.mdb", "Ping Every Hour", "ABCD-1234"));
 	}
 
 	[Fact]
