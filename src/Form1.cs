@@ -895,7 +895,17 @@ namespace MEDS_Configuration_Manager
 
 		private void LinkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			Process.Start("http://www.contoso.example/?action=contact&Subject=QRNA Product Key");
+			string url = "http://www.contoso.example/?action=contact&Subject=QRNA Product Key";
+			// Mono on Linux does not hand a URL to xdg-open by itself, so there it is given to
+			// xdg-open directly, whole, in double quotes: it holds spaces and an ampersand.
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				Process.Start("xdg-open", "\"" + url + "\"");
+			}
+			else
+			{
+				Process.Start(url);
+			}
 		}
 
 		private void TabControl1_SelectedIndexChanged(object sender, EventArgs e)

@@ -193,6 +193,25 @@ public class Form1Jobs : IClassFixture<StandIns>
 	}
 
 	[Fact]
+	public void TheSalesLinkHandsTheWholeContactUrlToTheBrowser()
+	{
+		WriteConfig();
+		File.WriteAllText("browser", "#!/bin/sh\nprintf %s \"$1\" > url.tmp && mv url.tmp url.txt\n");
+		StandIns.Sh("chmod +x browser", Environment.CurrentDirectory);
+		Environment.SetEnvironmentVariable("BROWSER", Path.GetFullPath("browser"));
+		Run(form =>
+		{
+			form.TabControl1.SelectedTab = form.TabPage4;
+			// What a click on the link calls: it raises LinkClicked, into the handler the setter hooked.
+			typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(form.LinkLabel1, new object[] { new LinkLabelLinkClickedEventArgs(form.LinkLabel1.Links[0]) });
+			Assert.True(form.Visible);
+		});
+		WaitFor(() => File.Exists("url.txt"));
+		Assert.Equal("http://www.contoso.example/?action=contact&Subject=QRNA Product Key", File.ReadAllText("url.txt"));
+	}
+
+	[Fact]
 	public void StartServiceRunsTheStartScriptAndTheNextStartOffersStop()
 	{
 		WriteConfig();
