@@ -842,7 +842,11 @@ namespace MEDS_Configuration_Manager
             }
 
             // This reads the file again so that the form shows whatever the first-run branch may
-            // just have written. If the file is still missing, this throws out of Form1_Load.
+            // just have written. If the file is still missing, the fields keep their defaults.
+            if (!File.Exists(@"C:\Program Files\QRNA 2.0\configfile.txt"))
+            {
+                return;
+            }
             varu = ((string)(ReadFile(@"C:\Program Files\QRNA 2.0\configfile.txt")));
             // The stored millisecond value is mapped back to its combo box caption. A value not in
             // the table gives null.

@@ -29,9 +29,9 @@ public class StandIns : IDisposable
 	public static void Sh(string command, string folder) =>
 		Process.Start(new ProcessStartInfo("/bin/sh", "-c \"" + command + "\"") { UseShellExecute = false, WorkingDirectory = folder }).WaitForExit();
 
-	public void StartLicence()
+	public void StartLicence(string arguments = "stubs/licence_service.py")
 	{
-		licence = Process.Start(new ProcessStartInfo("python3", "stubs/licence_service.py") { UseShellExecute = false, WorkingDirectory = Root });
+		licence = Process.Start(new ProcessStartInfo("python3", arguments) { UseShellExecute = false, WorkingDirectory = Root });
 		Form1Jobs.WaitFor(() =>
 		{
 			try { new TcpClient("127.0.0.1", 18731).Close(); return true; }
@@ -102,7 +102,11 @@ public class Form1Jobs : IClassFixture<StandIns>
 				}
 			};
 			timer.Start();
+			// An exception that the window's own code lets out, which would end the program.
+			ThreadExceptionEventHandler thrown = (sender, e) => failure = e.Exception;
+			Application.ThreadException += thrown;
 			Form1.Main();
+			Application.ThreadException -= thrown;
 		});
 		thread.SetApartmentState(ApartmentState.STA);
 		thread.Start();
@@ -158,6 +162,25 @@ public class Form1Jobs : IClassFixture<StandIns>
 		}
 		finally
 		{
+			standIns.StartLicence();
+		}
+	}
+
+	[Fact]
+	public void AMachineRegisteredBeforeWithNoConfigFileGetsTheErrorAndTheWindowWithItsDefaults()
+	{
+		standIns.StopLicence();
+		// The licence stand-in with every answer "1": this machine has a registration, and its key is refused.
+		standIns.StartLicence("-c \"import sys; sys.path.insert(0, 'stubs'); import licence_service as s; s.answer = lambda *a: '1'; s.ThreadingHTTPServer(('127.0.0.1', 18731), s.Handler).serve_forever()\"");
+		try
+		{
+			List<string> messages = Run(form => AssertShown(form, "", "", "", "Ping Every 5 Minutes", ""));
+			Assert.Equal(new[] { "QRNA 2.0 Error X44: Please contact support@contoso.example to attain proper licensing for this software.", Refused }, messages);
+			Assert.False(File.Exists(ConfigFile));
+		}
+		finally
+		{
+			standIns.StopLicence();
 			standIns.StartLicence();
 		}
 	}
