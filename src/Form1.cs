@@ -765,7 +765,7 @@ namespace MEDS_Configuration_Manager
         private void Form1_Load(object sender, EventArgs e)
         {
             string configData;
-            string varu;
+            string configText;
             string rege = null;
 
             MEDS_Configuration_Manager.net.branovia.webspinner.Service1 Service1 = new MEDS_Configuration_Manager.net.branovia.webspinner.Service1();
@@ -847,14 +847,14 @@ namespace MEDS_Configuration_Manager
             {
                 return;
             }
-            varu = ((string)(ReadFile(@"C:\Program Files\QRNA 2.0\configfile.txt")));
+            configText = ((string)(ReadFile(@"C:\Program Files\QRNA 2.0\configfile.txt")));
             // The stored millisecond value is mapped back to its combo box caption. A value not in
             // the table gives null.
-            this.ComboBox1.Text = (string)getInterval(RuntimeHelpers.GetObjectValue(GetConfigData(varu, "INTERVAL:")));
-            this.TextBox10.Text = ((string)(GetConfigData(varu, "SMTP:")));
-            this.TextBox13.Text = ((string)(GetConfigData(varu, "EMAIL:")));
-            this.TextBox14.Text = ((string)(GetConfigData(varu, "KEY:")));
-            this.TextBox1.Text = ((string)(GetConfigData(varu, "DBPATH:")));
+            this.ComboBox1.Text = (string)getInterval(RuntimeHelpers.GetObjectValue(GetConfigData(configText, "INTERVAL:")));
+            this.TextBox10.Text = ((string)(GetConfigData(configText, "SMTP:")));
+            this.TextBox13.Text = ((string)(GetConfigData(configText, "EMAIL:")));
+            this.TextBox14.Text = ((string)(GetConfigData(configText, "KEY:")));
+            this.TextBox1.Text = ((string)(GetConfigData(configText, "DBPATH:")));
         }
 
 		private object ReadFile(object filePath)
