@@ -850,7 +850,7 @@ namespace MEDS_Configuration_Manager
             configText = ((string)(ReadFile(@"C:\Program Files\QRNA 2.0\configfile.txt")));
             // The stored millisecond value is mapped back to its combo box caption. A value not in
             // the table gives null.
-            this.ComboBox1.Text = (string)getInterval(RuntimeHelpers.GetObjectValue(GetConfigData(configText, "INTERVAL:")));
+            this.ComboBox1.Text = (string)getInterval(GetConfigData(configText, "INTERVAL:"));
             this.TextBox10.Text = ((string)(GetConfigData(configText, "SMTP:")));
             this.TextBox13.Text = ((string)(GetConfigData(configText, "EMAIL:")));
             this.TextBox14.Text = ((string)(GetConfigData(configText, "KEY:")));
@@ -986,13 +986,12 @@ namespace MEDS_Configuration_Manager
 			// The constructor overwrites the whole file, so every key must be supplied in each
 			// write. Writing under Program Files may need elevated rights.
 			StreamWriter writeFile = new StreamWriter(@"C:\Program Files\QRNA 2.0\configfile.txt");
-			writeFile.WriteLine(RuntimeHelpers.GetObjectValue(DataWrite));
+			writeFile.WriteLine(DataWrite);
 			// The footer line sits after the last key. GetConfigData stops at the first CRLF after
 			// a key, so the footer is never read as part of a value.
 			writeFile.WriteLine("\r\nScript created by Contoso Labs / www.contoso.example");
 			writeFile.Close();
-			object result = default(object);
-			return result;
+			return null;
 		}
 
 		private void Button1_Click(object sender, EventArgs e)
@@ -1004,7 +1003,7 @@ namespace MEDS_Configuration_Manager
 			DataWrite = DataWrite + "DBPATH: " + this.TextBox1.Text + "\r\n";
 			// Text typed freely into the combo box that matches no caption yields null, and the
 			// INTERVAL line is then written empty.
-			DataWrite = (string)(DataWrite + "INTERVAL: " + getInterval(this.ComboBox1.Text) + "\r\n");
+			DataWrite = DataWrite + "INTERVAL: " + getInterval(this.ComboBox1.Text) + "\r\n";
 			DataWrite = DataWrite + "KEY: " + this.TextBox14.Text + "\r\n";
 			WriteData(DataWrite);
 		}
@@ -1064,62 +1063,61 @@ namespace MEDS_Configuration_Manager
 		public object getInterval(object myInput)
 		{
 			object result = default(object);
-			object tempCol = myInput;
-			if ((ObjectType.ObjTst(tempCol, "Ping Every Minute", false) == 0))
+			if ((ObjectType.ObjTst(myInput, "Ping Every Minute", false) == 0))
 			{
 				result = "60000";
 			}
 			else
 			{
-				if ((ObjectType.ObjTst(tempCol, "Ping Every 5 Minutes", false) == 0))
+				if ((ObjectType.ObjTst(myInput, "Ping Every 5 Minutes", false) == 0))
 				{
 					result = "300000";
 				}
 				else
 				{
-					if ((ObjectType.ObjTst(tempCol, "Ping Every 10 Minutes", false) == 0))
+					if ((ObjectType.ObjTst(myInput, "Ping Every 10 Minutes", false) == 0))
 					{
 						result = "600000";
 					}
 					else
 					{
-						if ((ObjectType.ObjTst(tempCol, "Ping Every 30 Minutes", false) == 0))
+						if ((ObjectType.ObjTst(myInput, "Ping Every 30 Minutes", false) == 0))
 						{
 							result = "1800000";
 						}
 						else
 						{
-							if ((ObjectType.ObjTst(tempCol, "Ping Every Hour", false) == 0))
+							if ((ObjectType.ObjTst(myInput, "Ping Every Hour", false) == 0))
 							{
 								result = "3600000";
 							}
 							else
 							{
-								if ((ObjectType.ObjTst(tempCol, "60000", false) == 0))
+								if ((ObjectType.ObjTst(myInput, "60000", false) == 0))
 								{
 									result = "Ping Every Minute";
 								}
 								else
 								{
-									if ((ObjectType.ObjTst(tempCol, "300000", false) == 0))
+									if ((ObjectType.ObjTst(myInput, "300000", false) == 0))
 									{
 										result = "Ping Every 5 Minutes";
 									}
 									else
 									{
-										if ((ObjectType.ObjTst(tempCol, "600000", false) == 0))
+										if ((ObjectType.ObjTst(myInput, "600000", false) == 0))
 										{
 											result = "Ping Every 10 Minutes";
 										}
 										else
 										{
-											if ((ObjectType.ObjTst(tempCol, "1800000", false) == 0))
+											if ((ObjectType.ObjTst(myInput, "1800000", false) == 0))
 											{
 												result = "Ping Every 30 Minutes";
 											}
 											else
 											{
-												if ((ObjectType.ObjTst(tempCol, "3600000", false) == 0))
+												if ((ObjectType.ObjTst(myInput, "3600000", false) == 0))
 												{
 													result = "Ping Every Hour";
 												}
